@@ -88,7 +88,7 @@ namespace DllFastFilterRectByDistance
                     // the column goes first here.
                     getIIJJ(ref newJJ, ref newII);
                     // Out-of-range cells are clamped onto edge cells, so an edge cell may be read
-                    // several times and its rectangles returned more than once.
+                    // several times; addRange keeps each of its rectangles once.
                     List<Rectangle> matrixLst = matrix[newJJ + newII * matriWidth];
 
                     // The result of addRange is discarded, so lst only gains items if addRange
