@@ -45,6 +45,7 @@ namespace DllFastFilterRectByDistance
                 if (rect.X == ri.X && rect.Y == ri.Y && rect.Width == ri.Width && rect.Height == ri.Height)
                 {
                     lst.Remove(ri);
+                    i--;
                 }
             }
         }

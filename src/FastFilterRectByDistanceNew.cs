@@ -57,9 +57,8 @@ namespace DllFastFilterRectByDistance
                         Rectangle ri = lst[i];
                         if (rect.X == ri.X && rect.Y == ri.Y && rect.Width == ri.Width && rect.Height == ri.Height)
                         {
-                            // Remove deletes the first equal entry and the index still advances,
-                            // so an entry right after a removed one is not checked in this pass.
                             lst.Remove(ri);
+                            i--;
                         }
                     }
                 }

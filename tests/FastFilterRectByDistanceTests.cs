@@ -82,5 +82,20 @@ namespace DllFastFilterRectByDistance.Tests
             Assert.Equal(new List<Rectangle> { query }, index.getNeighbourList(query, 30, 30));
             Assert.Equal(new List<Rectangle> { query }, indexNew.getNeighbourList(query, 30, 30));
         }
+
+        [Fact]
+        public void removeRectDropsEveryCopyOfARectangleAddedTwice()
+        {
+            FastFilterRectByDistance index = new FastFilterRectByDistance(1000, 800);
+            index.addRectList(new List<Rectangle> { query, query });
+            index.removeRect(query);
+            FastFilterRectByDistanceNew indexNew = new FastFilterRectByDistanceNew(1000, 800);
+            indexNew.addRect(query);
+            indexNew.addRect(query);
+            indexNew.removeRect(query);
+
+            Assert.Empty(index.getNeighbourList(query, 30, 30));
+            Assert.Empty(indexNew.getNeighbourList(query, 30, 30));
+        }
     }
 }
