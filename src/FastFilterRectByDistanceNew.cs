@@ -111,9 +111,11 @@ namespace DllFastFilterRectByDistance
             int widthMatrix = (int)(rangeWidth * rateX);
             int heightMatrix = (int)(rangeHeight * rateY);
 
-            for(int jj = matrixx-matrixRect.Width/2 - widthMatrix ; jj <= matrixx+matrixRect.Width/2+widthMatrix ; jj++)
+            // The upper bound adds the larger half of the span, so an odd span still reaches its
+            // last cell.
+            for(int jj = matrixx-matrixRect.Width/2 - widthMatrix ; jj <= matrixx+matrixRect.Width-matrixRect.Width/2+widthMatrix ; jj++)
             {
-                for (int ii = matrixy-matrixRect.Height/2- heightMatrix; ii <=matrixy+matrixRect.Height/2+heightMatrix; ii++)
+                for (int ii = matrixy-matrixRect.Height/2- heightMatrix; ii <=matrixy+matrixRect.Height-matrixRect.Height/2+heightMatrix; ii++)
                 {
                     // Cells outside the grid are skipped rather than clamped, so edge cells are
                     // not read twice.

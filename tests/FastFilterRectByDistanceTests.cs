@@ -13,6 +13,8 @@ namespace DllFastFilterRectByDistance.Tests
         private static readonly Rectangle far = new Rectangle(500, 400, 10, 10);
         // Spans cells 20..40 by 25..45 in the New class.
         private static readonly Rectangle big = new Rectangle(100, 100, 100, 80);
+        // Sits in cell 21, 26 only.
+        private static readonly Rectangle inside = new Rectangle(105, 104, 2, 2);
 
         [Fact]
         public void getNeighbourListFindsCornersAroundTheCentre()
@@ -40,9 +42,12 @@ namespace DllFastFilterRectByDistance.Tests
             FastFilterRectByDistanceNew index = new FastFilterRectByDistanceNew(1000, 800);
             index.addRectList(new List<Rectangle> { big, far });
             index.addRect(near);
+            index.addRect(inside);
 
-            Assert.Equal(new List<Rectangle> { big }, index.getNeighbourList(query, 0, 0));
-            Assert.Equal(new List<Rectangle> { big, near }, index.getNeighbourList(query, 10, 10));
+            Assert.Equal(new List<Rectangle> { big, inside }, index.getNeighbourList(query, 0, 0));
+            Assert.Equal(new List<Rectangle> { big, inside, near }, index.getNeighbourList(query, 10, 10));
+            // Spans cells 20..21 by 25..26, an odd number of cell steps each way.
+            Assert.Equal(new List<Rectangle> { big, inside }, index.getNeighbourList(new Rectangle(100, 100, 7, 6), 0, 0));
         }
 
         [Fact]
