@@ -13,7 +13,7 @@ namespace DllFastFilterRectByDistance
         private int imageHeight;
         private float rateX;
         private float rateY;
-        private int matriWidth = 200;
+        private int matrixWidth = 200;
         private int matrixHeight = 200;
         public List<List<Rectangle>> matrix = null;
         public FastFilterRectByDistance(int width , int height)
@@ -21,13 +21,13 @@ namespace DllFastFilterRectByDistance
             matrix = new List<List<Rectangle>>();
             this.imageWidth = width;
             imageHeight = height;
-            rateX = (float)matriWidth / (float)width;
+            rateX = (float)matrixWidth / (float)width;
             rateY = (float)matrixHeight / (float)height;
             initMatrix();
         }
         private void initMatrix()
         {
-            for (int i = 0; i < matriWidth*matrixHeight+1; i++)
+            for (int i = 0; i < matrixWidth*matrixHeight+1; i++)
             {
                 matrix.Add(new List<Rectangle>() );
             }    
@@ -90,7 +90,7 @@ namespace DllFastFilterRectByDistance
                     getIIJJ(ref newJJ, ref newII);
                     // Out-of-range cells are clamped onto edge cells, so an edge cell may be read
                     // several times; addRange keeps each of its rectangles once.
-                    List<Rectangle> matrixLst = matrix[newJJ + newII * matriWidth];
+                    List<Rectangle> matrixLst = matrix[newJJ + newII * matrixWidth];
 
                     // The result of addRange is discarded, so lst only gains items if addRange
                     // changes the list it is given.
@@ -104,7 +104,7 @@ namespace DllFastFilterRectByDistance
         private void getIIJJ(ref int ii , ref int jj)
         {
             if (ii < 0) ii = 0;
-            if (ii > matriWidth - 1) ii = matriWidth - 1;
+            if (ii > matrixWidth - 1) ii = matrixWidth - 1;
             if (jj < 0) jj = 0;
             if (jj > matrixHeight - 1) jj = matrixHeight - 1;
         }

@@ -13,7 +13,7 @@ namespace DllFastFilterRectByDistance
         private int imageHeight;
         private float rateX;
         private float rateY;
-        private int matriWidth = 200;
+        private int matrixWidth = 200;
         private int matrixHeight = 200;
         public List<List<Rectangle>> matrix = null;
         /// <summary>
@@ -26,7 +26,7 @@ namespace DllFastFilterRectByDistance
             matrix = new List<List<Rectangle>>();
             this.imageWidth = width;
             imageHeight = height;
-            rateX = (float)matriWidth / (float)width;
+            rateX = (float)matrixWidth / (float)width;
             rateY = (float)matrixHeight / (float)height;
             initMatrix();
         }
@@ -34,7 +34,7 @@ namespace DllFastFilterRectByDistance
         {
             // One extra list past the 200 by 200 cells absorbs index 40000, which a far corner can
             // reach when its row is clamped to 199 but its column is not.
-            for (int i = 0; i < matriWidth*matrixHeight+1; i++)
+            for (int i = 0; i < matrixWidth*matrixHeight+1; i++)
             {
                 matrix.Add(new List<Rectangle>() );
             }    
@@ -48,7 +48,7 @@ namespace DllFastFilterRectByDistance
             {
                 for (int ii = rectInMatrix.Y; ii <= rectInMatrix.Y + rectInMatrix.Height; ii++)
                 {
-                    // The row stride is written as 200, which matches matriWidth only while the
+                    // The row stride is written as 200, which matches matrixWidth only while the
                     // grid stays 200 wide.
                     int index = ii * 200 + jj;
                     List<Rectangle> lst = matrix[index];
@@ -119,13 +119,13 @@ namespace DllFastFilterRectByDistance
                 {
                     // Cells outside the grid are skipped rather than clamped, so edge cells are
                     // not read twice.
-                    if (!(jj >= 0 && ii >= 0 && jj < matriWidth && ii < matrixHeight))
+                    if (!(jj >= 0 && ii >= 0 && jj < matrixWidth && ii < matrixHeight))
                         continue;
                     int newJJ = jj;
                     int newII = ii;
 
                     // 根据第几列和第几行抽取数据
-                    List<Rectangle> matrixLst = matrix[newJJ + newII * matriWidth];
+                    List<Rectangle> matrixLst = matrix[newJJ + newII * matrixWidth];
 
                     // A rectangle spanning several scanned cells can come back more than once
                     // unless addRange drops duplicates.
