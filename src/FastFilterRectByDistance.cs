@@ -37,7 +37,7 @@ namespace DllFastFilterRectByDistance
             // Removal looks only in the cell of the top-left corner, because addRect stores each
             // rectangle there alone.
             Point pos = getMatrixPos(rect.X , rect.Y);
-            int index = pos.Y * 200 + pos.X;
+            int index = pos.Y * matrixWidth + pos.X;
             List<Rectangle> lst = matrix[index];
             for (int i = 0; i < lst.Count; i++)
             {
@@ -53,7 +53,7 @@ namespace DllFastFilterRectByDistance
         public void addRect(Rectangle rect)
         {
             Point pos = getMatrixPos(rect.X, rect.Y);
-            int index = pos.Y * 200 + pos.X;
+            int index = pos.Y * matrixWidth + pos.X;
             List<Rectangle> lst = matrix[index];
             lst.Add(rect);
           

@@ -48,9 +48,7 @@ namespace DllFastFilterRectByDistance
             {
                 for (int ii = rectInMatrix.Y; ii <= rectInMatrix.Y + rectInMatrix.Height; ii++)
                 {
-                    // The row stride is written as 200, which matches matrixWidth only while the
-                    // grid stays 200 wide.
-                    int index = ii * 200 + jj;
+                    int index = ii * matrixWidth + jj;
                     List<Rectangle> lst = matrix[index];
                     for (int i = 0; i < lst.Count; i++)
                     {
@@ -82,7 +80,7 @@ namespace DllFastFilterRectByDistance
             {
                 for (int ii = rectInMatrix.Y; ii <= rectInMatrix.Y+rectInMatrix.Height; ii++)
                 {
-                    int index = ii * 200 + jj;
+                    int index = ii * matrixWidth + jj;
                     List<Rectangle> lst = matrix[index];
                 
                     lst.Add(rect);
@@ -154,8 +152,8 @@ namespace DllFastFilterRectByDistance
         {
             int xIndex = (int)(x * rateX);
             int yIndex = (int)(y * rateY);
-            if (xIndex > 199) xIndex = 199;
-            if (yIndex > 199) yIndex = 199;
+            if (xIndex > matrixWidth - 1) xIndex = matrixWidth - 1;
+            if (yIndex > matrixHeight - 1) yIndex = matrixHeight - 1;
             Point pt = new Point(xIndex, yIndex);
             return pt;
         }
