@@ -167,11 +167,9 @@ namespace DllFastFilterRectByDistance
             int y2 = rect.Y;
             int boxWidth = rect.X + rect.Width;
             int boxHeight = rect.Y + rect.Height;
-            Point ptx = new Point(x2, y2);
-            Point pty = new Point(boxWidth, boxHeight);
 
-            ptx = getMatrixPos(x2, y2);
-            pty = getMatrixPos(boxWidth, boxHeight);
+            Point ptx = getMatrixPos(x2, y2);
+            Point pty = getMatrixPos(boxWidth, boxHeight);
             int widthx = pty.X - ptx.X;
             int heighty = pty.Y - ptx.Y;
             return new Rectangle(ptx.X, ptx.Y, widthx, heighty);
